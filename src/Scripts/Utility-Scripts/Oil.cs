@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.Collections;
+
+public class Oil : MonoBehaviour {
+
+	public float targetSlip = 0.25f;
+	public WheelCollider[] wheelColliders;
+	float[] defaultSlips;
+	WheelFrictionCurve[] frictionCurves;
+	RCCSkidmarks skidmarks;
+
+	void Start () {
+	}
+	
+	void OnTriggerEnter (Collider col) {
+
+		if (col.gameObject.layer != LayerMask.NameToLayer ("Vehicle"))
+			return;
+		
+		StartCoroutine ("Slip");
+	}
+
+	IEnumerator Slip () {
+
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		wheelColliders = player.GetComponentsInChildren<WheelCollider>();
+		defaultSlips = new float[wheelColliders.Length];
+		frictionCurves = new WheelFrictionCurve[wheelColliders.Length];
+		
+		player.GetComponent<Rigidbody>().AddRelativeTorque(Vector3.up * 100000f,ForceMode.Acceleration);
+
+		for (int i = 0; i < wheelColliders.Length; i++) {
+			defaultSlips [i] = wheelColliders [i].sidewaysFriction.stiffness;
+			frictionCurves[i] = wheelColliders[i].sidewaysFriction;
+			frictionCurves[i].stiffness = targetSlip;
+			wheelColliders [i].sidewaysFriction = frictionCurves [i];
+			wheelColliders[i].GetComponent<RCCWheelSkidmarks>().oilMarks = true;
+		}
+
+		yield return new WaitForSeconds (2f);
+
+		for (int i = 0; i < wheelColliders.Length; i++) {	
+			frictionCurves[i].stiffness = defaultSlips [i];
+			wheelColliders [i].sidewaysFriction = frictionCurves [i];
+			wheelColliders[i].GetComponent<RCCWheelSkidmarks>().oilMarks = false;
+		}
+	}
+}
