@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//MARKS THE GAMEPLAY CANVAS
+public class CanvasElements : MonoBehaviour {
+}
