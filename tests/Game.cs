@@ -11,6 +11,7 @@ static class Game {
 		if (carIndex > 0)
 			PlayerPrefs.SetInt("CarIndex", carIndex);
 		Time.timeScale = 1;
+		AudioListener.volume = 1;
 		Scenes.Load(scene);
 		PlayerLoop.Frame(0.02f);
 	}
