@@ -12,6 +12,11 @@ static class Game {
 			PlayerPrefs.SetInt("CarIndex", carIndex);
 		Time.timeScale = 1;
 		AudioListener.volume = 1;
+		Reload(scene);
+	}
+
+	// Loads a scene keeping what is stored, as the game does between scenes.
+	public static void Reload(string scene) {
 		Scenes.Load(scene);
 		PlayerLoop.Frame(0.02f);
 	}

@@ -7,11 +7,6 @@ public class MenuTests {
 	static MenuHandlerMainMenu Menu => MenuHandlerMainMenu.Instance;
 	static MenuHandlerGameplay Gameplay => MenuHandlerGameplay.Instance;
 
-	static void Reload(string scene) {
-		Scenes.Load(scene);
-		PlayerLoop.Frame(0.02f);
-	}
-
 	[Fact]
 	public void FirstRunStoresCoinsAndVolumeAndTheLabelFollowsCoins() {
 		Game.Load("MainMenu");
@@ -24,7 +19,7 @@ public class MenuTests {
 		Assert.Equal("300", Menu.coinsLabel.text);
 
 		PlayerPrefs.SetInt("PlayerVolume", 0);
-		Reload("MainMenu");
+		Game.Reload("MainMenu");
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Same(Menu.soundsOFFSprite, Menu.soundSprite.sprite);
 	}
@@ -67,7 +62,7 @@ public class MenuTests {
 		Menu.EnableSound();
 		AssertSound(true, Menu.soundSprite, Menu.soundsONSprite);
 
-		Reload("Highway");
+		Game.Reload("Highway");
 		Gameplay.EnableSound();
 		AssertSound(false, Gameplay.soundSprite, Gameplay.soundsOFFSprite);
 		Gameplay.EnableSound();
