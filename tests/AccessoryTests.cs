@@ -21,6 +21,15 @@ public class AccessoryTests {
 		Scenes.Run(0.3f);
 		Assert.All(wheels, w => Assert.Equal(1, w.sidewaysFriction.stiffness));
 		Assert.All(wheels, w => Assert.False(w.GetComponent<RCCWheelSkidmarks>().oilMarks));
+
+		oil.SendMessage("OnTriggerEnter", Game.Car.GetComponent<Collider>());
+		Scenes.Run(1);
+		oil.SendMessage("OnTriggerEnter", Game.Car.GetComponent<Collider>());
+		Scenes.Run(1.1f);
+		Assert.Equal(0.25f, wheels[0].sidewaysFriction.stiffness);
+		Scenes.Run(1);
+		Assert.All(wheels, w => Assert.Equal(1, w.sidewaysFriction.stiffness));
+		Assert.All(wheels, w => Assert.False(w.GetComponent<RCCWheelSkidmarks>().oilMarks));
 	}
 
 	[Fact]
