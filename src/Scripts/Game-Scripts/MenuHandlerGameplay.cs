@@ -73,7 +73,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
 
 	public void EnableMenu(GameObject activeMenu) {
 
-		if (activeMenu == (GameObject)null) {
+		if (activeMenu == null) {
 			optionsMenu.SetActive(false);
 			}
 		else{
