@@ -83,7 +83,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
 	}
 	
 	public void OptionsMenu() {
-        AudioSource[] players = GameObject.FindObjectsOfType<AudioSource>();
+        AudioSource[] sources = GameObject.FindObjectsOfType<AudioSource>();
 		if(!optionsMenuOn){
             Debug.LogError("进入设置菜单，展示插屏");
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -92,11 +92,11 @@ public class MenuHandlerGameplay : MonoBehaviour {
 			EnableMenu(optionsMenu);
 			Time.timeScale = 0f;
 			optionsMenuOn = true;
-            foreach (AudioSource player in players)
+            foreach (AudioSource source in sources)
             {
-                if (player.GetComponent<Soundtracks>() == null)
+                if (source.GetComponent<Soundtracks>() == null)
                 {
-                     player.enabled = false;
+                     source.enabled = false;
                 }
              }
 		}
@@ -105,11 +105,11 @@ public class MenuHandlerGameplay : MonoBehaviour {
 			Time.timeScale = 1.2f;
 			optionsMenu.SetActive(false);
 			optionsMenuOn = false;
-            foreach (AudioSource player in players)
+            foreach (AudioSource source in sources)
             {
-                if (player.GetComponent<Soundtracks>() == null)
+                if (source.GetComponent<Soundtracks>() == null)
                 {
-                    player.enabled = true;
+                    source.enabled = true;
                 }
             }
 

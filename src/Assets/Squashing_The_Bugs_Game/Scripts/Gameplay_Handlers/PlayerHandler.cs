@@ -486,7 +486,7 @@ public class PlayerHandler : MonoBehaviour {
             gameover = true;
 
             int playerCoins = PlayerPrefs.GetInt("PlayerCoins");
-            AudioSource[] s = FindObjectsOfType<AudioSource>();
+            AudioSource[] sources = FindObjectsOfType<AudioSource>();
 
             yield return new WaitForSeconds(.25f);
 
@@ -525,7 +525,7 @@ public class PlayerHandler : MonoBehaviour {
 			//PAUSE GAME
 			Time.timeScale = 0;
 
-			foreach (AudioSource source in s)
+			foreach (AudioSource source in sources)
 			{
 				if (source != null && source.GetComponent<Soundtracks>() == null)
 				{
