@@ -379,15 +379,15 @@ public class PlayerHandler : MonoBehaviour {
 
 	void SoundEffects (AudioClip sfxClip)
 	{
-		GameObject sfxBattery = new GameObject (sfxClip.name);
-		sfxBattery.AddComponent <AudioSource>();
-		sfxBattery.transform.parent = transform;
-		sfxBattery.transform.localPosition = Vector3.zero;
-		sfxBattery.GetComponent <AudioSource>().spatialBlend = 0;
-		sfxBattery.GetComponent <AudioSource>().volume = 0.25f;
-		sfxBattery.GetComponent <AudioSource>().clip = sfxClip;
-		sfxBattery.GetComponent <AudioSource>().Play ();
-		Destroy (sfxBattery, sfxClip.length);
+		GameObject sfx = new GameObject (sfxClip.name);
+		sfx.AddComponent <AudioSource>();
+		sfx.transform.parent = transform;
+		sfx.transform.localPosition = Vector3.zero;
+		sfx.GetComponent <AudioSource>().spatialBlend = 0;
+		sfx.GetComponent <AudioSource>().volume = 0.25f;
+		sfx.GetComponent <AudioSource>().clip = sfxClip;
+		sfx.GetComponent <AudioSource>().Play ();
+		Destroy (sfx, sfxClip.length);
 	}
 
 	void TakenPointsLabel (int points)
@@ -471,10 +471,10 @@ public class PlayerHandler : MonoBehaviour {
     }
     void NearMissPoints()
     {
-        GameObject k = Instantiate(takenPointsLabel, canvas.transform.position, Quaternion.identity) as GameObject;
-        k.transform.SetParent(MenuHandlerGameplay.Instance.gameplayCanvas.transform);
+        GameObject takenPoints = Instantiate(takenPointsLabel, canvas.transform.position, Quaternion.identity) as GameObject;
+        takenPoints.transform.SetParent(MenuHandlerGameplay.Instance.gameplayCanvas.transform);
 
-        k.GetComponentInChildren<Text>().text = "100";
+        takenPoints.GetComponentInChildren<Text>().text = "100";
 
         totalCoins += 100;
     }
