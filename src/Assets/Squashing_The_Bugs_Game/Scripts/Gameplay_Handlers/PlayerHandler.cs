@@ -106,8 +106,7 @@ public class PlayerHandler : MonoBehaviour {
             nearMissClips[i] = HighwayHandler.Instance.nearMissClips[i];
         }
 
-        CanvasElements canvasElements = FindObjectOfType<CanvasElements>();
-        canvas = canvasElements.gameObject;
+        canvas = FindObjectOfType<CanvasElements>().gameObject;
 
         trafficCarsLayer = HighwayHandler.Instance.trafficCarsLayer;
     }
