@@ -180,12 +180,12 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 		PlayerPrefs.SetInt("CarIndex", carIndex);
 	}
 
-	public void SelectScene(string selectedLevelIndex){
+	public void SelectScene(string levelName){
         Debug.LogError("选择场景，展示插屏");
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivityObject = jc.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivityObject.Call("showInterstitialAd");
-		PlayerPrefs.SetString("SceneIndex", selectedLevelIndex);
+		PlayerPrefs.SetString("SceneIndex", levelName);
 	}
 
 	public void StartScene(){
